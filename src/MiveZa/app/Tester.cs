@@ -9,7 +9,7 @@ namespace MiveZa
     class Tester
     {
         public const int Block = 4194304;
-        public readonly string Folder;
+        readonly string folder;
         public readonly int Count;
         public volatile int Phase, Current = -1, WrittenBlocks, ReadBlocks, OkBlocks, BadBlocks;
         public double WriteSecs, ReadSecs;
@@ -19,7 +19,7 @@ namespace MiveZa
 
         public Tester(string folder, int count)
         {
-            Folder = folder;
+            this.folder = folder;
             Count = count;
         }
 
@@ -39,7 +39,7 @@ namespace MiveZa
         {
             try
             {
-                Directory.CreateDirectory(Folder);
+                Directory.CreateDirectory(folder);
                 if (Pass(1)) Pass(2);
                 Phase = stop ? 4 : 3;
             }
@@ -59,7 +59,7 @@ namespace MiveZa
             for (int i = 0; i < Count && !stop; i++)
             {
                 Current = i;
-                string file = Path.Combine(Folder, i + ".bin");
+                string file = Path.Combine(folder, i + ".bin");
                 byte[] data = Data(i);
                 if (phase == 1)
                 {
