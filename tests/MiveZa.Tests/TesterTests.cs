@@ -59,7 +59,7 @@ namespace MiveZa
         {
             var t = new Tester(dir, 50);
             t.Start();
-            while (t.WrittenBlocks == 0) Thread.Sleep(1);
+            while (t.WrittenBlocks == 0 && t.Phase < 3) Thread.Sleep(1);
             t.Stop();
             while (t.Phase < 3) Thread.Sleep(5);
             Assert.Equal(new[] { 4, 0 }, new[] { t.Phase, t.ReadBlocks });
