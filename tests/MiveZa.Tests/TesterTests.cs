@@ -44,6 +44,15 @@ namespace MiveZa
         }
 
         [Fact]
+        public void FullDriveVerifiesWhatFitted()
+        {
+            Directory.CreateDirectory(dir);
+            Process.Start("ln", "-s /dev/full " + Path.Combine(dir, "2.bin")).WaitForExit();
+            var t = Run(new Tester(dir, 3));
+            Assert.Equal(new[] { 3, 2, 2, 0 }, new[] { t.Phase, t.Count, t.OkBlocks, t.BadBlocks });
+        }
+
+        [Fact]
         public void TwoBlocksInOnePlaceIsFake()
         {
             Directory.CreateDirectory(dir);

@@ -10,7 +10,7 @@ namespace MiveZa
     {
         public const int Block = 4194304;
         readonly string folder;
-        public readonly int Count;
+        public volatile int Count;
         public volatile int Phase, Current = -1, WrittenBlocks, ReadBlocks, OkBlocks, BadBlocks;
         public double WriteSecs, ReadSecs;
         public string Error;
@@ -63,8 +63,17 @@ namespace MiveZa
                 byte[] data = Data(i);
                 if (phase == 1)
                 {
-                    using (var s = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None, 4096, FileOptions.WriteThrough))
-                        s.Write(data, 0, Block);
+                    try
+                    {
+                        using (var s = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None, 4096, FileOptions.WriteThrough))
+                            s.Write(data, 0, Block);
+                    }
+                    // --- disco lleno (39, 112): los registros de cada archivo también ocupan; se verifica lo escrito ---
+                    catch (IOException e) when ((e.HResult & 0xFFFF) == 39 || (e.HResult & 0xFFFF) == 112)
+                    {
+                        Count = i;
+                        break;
+                    }
                     WrittenBlocks++;
                     continue;
                 }
