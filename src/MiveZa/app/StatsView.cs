@@ -32,7 +32,7 @@ namespace MiveZa
             int W = Width, y = 0;
             int phase = t == null ? 0 : t.Phase; // 0 espera, 1 escribiendo, 2 leyendo, 3 hecho, 4 detenido, 5 error
             int n = t == null ? 0 : t.Count;
-            double blockBytes = 4194304.0; // 4 MB
+            double blockBytes = Tester.Block; // 4 MB
 
             // ----- título -----
             Ui.Text2(g, Ui.L("Progreso", "Progress", "Progresso"), title, Ui.Text, new Rectangle(0, y, W, Ui.S(26)));
@@ -80,7 +80,7 @@ namespace MiveZa
                 if (phase == 2 && rSpeed > 0) eta = (n - cur - 1) * blockBytes / rSpeed;
             }
 
-            Row(g, ref y, Ui.L("Capacidad declarada", "Declared capacity", "Capacidade declarada"), Declared > 0 ? Ui.Size((long)Declared) : "—", Ui.Text);
+            Row(g, ref y, Ui.L("Capacidad declarada", "Declared capacity", "Capacidade declarada"), Declared > 0 ? Ui.Size(Declared) : "—", Ui.Text);
             Row(g, ref y, Ui.L("Espacio a probar", "Space to test", "Espaço a testar"), n > 0 ? Ui.Size(n * blockBytes) : "—", Ui.Text);
             Row(g, ref y, Ui.L("Guarda bien", "Stores OK", "Armazena bem"), t != null ? Ui.Size(t.OkBlocks * blockBytes) : "—", Ui.Green);
             Row(g, ref y, Ui.L("Dañado / falso", "Damaged / fake", "Danificado / falso"), t != null ? Ui.Size(t.BadBlocks * blockBytes) : "—", Ui.Red);
