@@ -35,7 +35,7 @@ namespace MiveZa
             double blockBytes = Tester.Block; // 4 MB
 
             // ----- título -----
-            Ui.Text2(g, Ui.L("Progreso", "Progress", "Progresso"), title, Ui.Text, new Rectangle(0, y, W, Ui.S(26)));
+            Ui.DrawText(g, Ui.L("Progreso", "Progress", "Progresso"), title, Ui.Text, new Rectangle(0, y, W, Ui.S(26)));
             y += Ui.S(30);
 
             // ----- porcentaje grande + fase -----
@@ -56,8 +56,8 @@ namespace MiveZa
                 Ui.L("Detenido", "Stopped", "Interrompido"),
                 Ui.L("Error", "Error", "Erro") };
 
-            Ui.Text2(g, (pct * 100).ToString("0") + "%", big, Ui.Accent, new Rectangle(0, y, W, Ui.S(50)));
-            Ui.Text2(g, pl[phase], label, Ui.Text, new Rectangle(0, y + Ui.S(50), W, Ui.S(20)));
+            Ui.DrawText(g, (pct * 100).ToString("0") + "%", big, Ui.Accent, new Rectangle(0, y, W, Ui.S(50)));
+            Ui.DrawText(g, pl[phase], label, Ui.Text, new Rectangle(0, y + Ui.S(50), W, Ui.S(20)));
             y += Ui.S(76);
 
             // ----- barra -----
@@ -131,7 +131,7 @@ namespace MiveZa
 
             var vb = new Rectangle(0, Height - Ui.S(108), W - 1, Ui.S(108) - 1);
             Ui.FillRound(g, vb, Ui.S(10), Color.FromArgb(24, tone), Color.FromArgb(110, tone));
-            Ui.Text2(g, msg, verdict, tone == Ui.Amber ? Color.FromArgb(180, 83, 9) : tone,
+            Ui.DrawText(g, msg, verdict, tone == Ui.Amber ? Color.FromArgb(180, 83, 9) : tone,
                      new Rectangle(Ui.S(14), vb.Y + Ui.S(12), W - Ui.S(28), Ui.S(24)));
             TextRenderer.DrawText(g, msg2 ?? "", label, new Rectangle(Ui.S(14), vb.Y + Ui.S(40), W - Ui.S(28), vb.Height - Ui.S(44)),
                 Ui.Text, TextFormatFlags.WordBreak | TextFormatFlags.NoPadding);
@@ -140,8 +140,8 @@ namespace MiveZa
         void Row(Graphics g, ref int y, string name, string val, Color c)
         {
             var r = new Rectangle(0, y, Width, Ui.S(26));
-            Ui.Text2(g, name, label, Ui.Muted, r, TextFormatFlags.VerticalCenter);
-            Ui.Text2(g, val, value, c, r, TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
+            Ui.DrawText(g, name, label, Ui.Muted, r, TextFormatFlags.VerticalCenter);
+            Ui.DrawText(g, val, value, c, r, TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
             using (Pen p = new Pen(Color.FromArgb(235, 236, 240))) g.DrawLine(p, 0, r.Bottom, Width, r.Bottom);
             y += Ui.S(28);
         }
