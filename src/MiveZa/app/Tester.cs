@@ -10,8 +10,7 @@ namespace MiveZa
     {
         public const int Block = 4194304;
         readonly string folder;
-        public volatile int Count;
-        public volatile int Phase, Current = -1, WrittenBlocks, ReadBlocks, OkBlocks, BadBlocks;
+        public volatile int Count, Phase, Current = -1, WrittenBlocks, ReadBlocks, OkBlocks, BadBlocks;
         public double WriteSecs, ReadSecs;
         public string Error;
         volatile bool stop;
